@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Currently holds no members.
+/// </summary>
+public class MinimapPanel : MonoBehaviour{
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public class PackButton : MonoBehaviour
+{
+    public Text title;
+    public GameObject[] locked;
+    public GameObject[] free;
+
+    /// <summary>
+    /// Old listeners are cleared so reuse doesn't stack clicks. The title is the localized "Pack"
+    /// word plus a 1-based number.
+    /// </summary>
+    public void setButton(int index, bool isFree, Action<int> clickAction)
+    {
+        title.text = CustomUnitySingletonPersistent<LocalDataManager>.Instance.localizedText("Pack") + " " + (index + 1).ToString("00");
+        Utils.SetActive(locked, !isFree);
+        Utils.SetActive(free, isFree);
+        GetComponent<Button>().onClick.RemoveAllListeners();
+        GetComponent<Button>().onClick.AddListener(() => { clickAction(index); });
+    }
+}

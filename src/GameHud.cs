@@ -325,7 +325,7 @@ public class GameHud : CustomUnitySingleton<GameHud>
         {
             Debug.Log("Fail ads continue end!!!");
             DataManager.Instance.levelComplete(1);
-            AnalyticsManager.Instance.levelEvent("LevelContinueFromLose", finalStars);
+            AnalyticsManager.Instance.levelEvent("LevelContinueFromLose", 1);
             UserInterface.Instance.changeScreen(ScreenName.Garage);
         });
     }

@@ -43,7 +43,7 @@ public class LevelButton : MonoBehaviour
 
     /// <summary>
     /// The unlock button shows when a video is ready, the level before is open and the level after
-    /// isn't. The first level of a later pack only needs a video.
+    /// isn't. The first level of a later pack only needs a video. With no video it hides.
     /// </summary>
     void Update()
     {
@@ -59,5 +59,7 @@ public class LevelButton : MonoBehaviour
                 unlockButton.SetActive(PersistentLocalSingleton<GlobalAdManager>.Instance.hasVideo("video"));
             }
         }
+        else
+            unlockButton.SetActive(false);
     }
 }

@@ -73,11 +73,9 @@ public class LevelSelect : MonoBehaviour
             backToPanels();
             PersistentLocalSingleton<GlobalAdManager>.Instance.showVideoAds(() =>
             {
-                // The button refreshes before unlockLevel runs, so it may still show the level as
-                // locked.
+                DataManager.Instance.unlockLevel(currentPack, index);
                 levelsTable.elementsList[index].GetComponent<LevelButton>().updateButton(index, DataManager.Instance.isLevelActive(currentPack, index),
                     DataManager.Instance.persistentObject.starsLevels[DataManager.Instance.getLevelNormal(index)]);
-                DataManager.Instance.unlockLevel(currentPack, index);
             });
         }
     }

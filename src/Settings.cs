@@ -13,18 +13,20 @@ public class Settings : MonoBehaviour {
     public SimpleContainerButton languageButton;
 
     /// <summary>
-    /// Listeners are added on every enable and never removed, so each reopening adds one more call
-    /// per change.
+    /// Listeners added on an earlier enable are removed first, so each change calls each once.
     /// </summary>
     void OnEnable()
     {
+        musicToggle.onValueChanged.RemoveAllListeners();
         musicToggle.isOn = CustomUnitySingletonPersistent<SoundManager>.Instance.musicEnabled;
         musicToggle.onValueChanged.AddListener(updateMusic);
+        soundToggle.onValueChanged.RemoveAllListeners();
         soundToggle.isOn = CustomUnitySingletonPersistent<SoundManager>.Instance.soundEnabled;
         soundToggle.onValueChanged.AddListener(updateSound);
 
         for (int i = 0; i < controlToggles.Length; i++)
         {
+            controlToggles[i].onValueChanged.RemoveAllListeners();
             controlToggles[i].isOn = i == DataManager.Instance.persistentObject.steerType;
 
             // A copy of the loop index, so each closure keeps its own toggle's index.
@@ -35,6 +37,7 @@ public class Settings : MonoBehaviour {
 
         for (int i = 0; i < positionToggles.Length; i++)
         {
+            positionToggles[i].onValueChanged.RemoveAllListeners();
             positionToggles[i].isOn = i == DataManager.Instance.persistentObject.steerPosition;
 
             int index = i;
@@ -44,6 +47,7 @@ public class Settings : MonoBehaviour {
 
         if (sensitivityControl != null)
         {
+            sensitivityControl.onValueChanged.RemoveAllListeners();
             sensitivityControl.value = DataManager.Instance.persistentObject.steerSensitivity;
             sensitivityControl.onValueChanged.AddListener(updateSensitivity);
         }

@@ -25,6 +25,7 @@ namespace UnityEngine.Events
     {
         readonly List<Action<T>> calls = new List<Action<T>>();
         public void AddListener(Action<T> call) => calls.Add(call);
+        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke(T value)
         {

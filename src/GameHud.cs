@@ -131,7 +131,7 @@ public class GameHud : CustomUnitySingleton<GameHud>
         {
             // The clock only starts on the first throttle or reverse input, so idle time before
             // driving isn't counted.
-            if (CustomUnitySingleton<GameController>.Instance.throttle > 0 || CustomUnitySingleton<GameController>.Instance.reverse > 0)
+            if (GameController.Instance.throttle > 0 || GameController.Instance.reverse > 0)
             {
                 currentState = ParkingState.Game;
             }
@@ -185,7 +185,7 @@ public class GameHud : CustomUnitySingleton<GameHud>
 
         parkingBar.progressBar.value = 1 - value;
         parkingBar.countDownObject.SetActive(isParking);
-        parkingBar.timerLabel.text = CustomUnitySingletonPersistent<LocalDataManager>.Instance.localizedText("WaitKey") + " " + Mathf.RoundToInt(winTime);
+        parkingBar.timerLabel.text = LocalDataManager.Instance.localizedText("WaitKey") + " " + Mathf.RoundToInt(winTime);
     }
 
     /// <summary>

@@ -112,7 +112,7 @@ public class Garage : CustomUnitySingleton<Garage>
     {
         get
         {
-            return CustomUnitySingletonPersistent<LocalDataManager>.Instance.localData.localItemsSettings.carSkinsPrices[carIndex].priceDiamonds;
+            return LocalDataManager.Instance.localData.localItemsSettings.carSkinsPrices[carIndex].priceDiamonds;
         }
     }
 

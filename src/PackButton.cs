@@ -14,7 +14,7 @@ public class PackButton : MonoBehaviour
     /// </summary>
     public void setButton(int index, bool isFree, Action<int> clickAction)
     {
-        title.text = CustomUnitySingletonPersistent<LocalDataManager>.Instance.localizedText("Pack") + " " + (index + 1).ToString("00");
+        title.text = LocalDataManager.Instance.localizedText("Pack") + " " + (index + 1).ToString("00");
         Utils.SetActive(locked, !isFree);
         Utils.SetActive(free, isFree);
         GetComponent<Button>().onClick.RemoveAllListeners();

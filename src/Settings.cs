@@ -18,10 +18,10 @@ public class Settings : MonoBehaviour {
     void OnEnable()
     {
         musicToggle.onValueChanged.RemoveAllListeners();
-        musicToggle.isOn = CustomUnitySingletonPersistent<SoundManager>.Instance.musicEnabled;
+        musicToggle.isOn = SoundManager.Instance.musicEnabled;
         musicToggle.onValueChanged.AddListener(updateMusic);
         soundToggle.onValueChanged.RemoveAllListeners();
-        soundToggle.isOn = CustomUnitySingletonPersistent<SoundManager>.Instance.soundEnabled;
+        soundToggle.isOn = SoundManager.Instance.soundEnabled;
         soundToggle.onValueChanged.AddListener(updateSound);
 
         for (int i = 0; i < controlToggles.Length; i++)
@@ -53,10 +53,10 @@ public class Settings : MonoBehaviour {
         }
 
         // The flag and name update only when the saved language exists in the loaded strings.
-        if (CustomUnitySingletonPersistent<LocalDataManager>.Instance.isDataLoaded && CustomUnitySingletonPersistent<LocalDataManager>.Instance.localData.localizationStrings.ContainsKey(DataManager.Instance.persistentObject.currentLanguage))
+        if (LocalDataManager.Instance.isDataLoaded && LocalDataManager.Instance.localData.localizationStrings.ContainsKey(DataManager.Instance.persistentObject.currentLanguage))
         {
-            languageButton.icon.sprite = CustomUnitySingleton<UserInterface>.Instance.flagSprites[DataManager.Instance.persistentObject.currentLanguage];
-            languageButton.title.text = CustomUnitySingletonPersistent<LocalDataManager>.Instance.localData.localizationStrings[DataManager.Instance.persistentObject.currentLanguage]["LanguageName"];
+            languageButton.icon.sprite = UserInterface.Instance.flagSprites[DataManager.Instance.persistentObject.currentLanguage];
+            languageButton.title.text = LocalDataManager.Instance.localData.localizationStrings[DataManager.Instance.persistentObject.currentLanguage]["LanguageName"];
         }
     }
 
@@ -65,12 +65,12 @@ public class Settings : MonoBehaviour {
     /// </summary>
     public void updateMusic(bool newValue)
     {
-        CustomUnitySingletonPersistent<SoundManager>.Instance.musicEnabled = musicToggle.isOn;
+        SoundManager.Instance.musicEnabled = musicToggle.isOn;
     }
 
     public void updateSound(bool newValue)
     {
-        CustomUnitySingletonPersistent<SoundManager>.Instance.soundEnabled = soundToggle.isOn;
+        SoundManager.Instance.soundEnabled = soundToggle.isOn;
     }
 
     public void resetProgress()
@@ -92,8 +92,8 @@ public class Settings : MonoBehaviour {
         if (controlToggles[index].isOn)
         {
             DataManager.Instance.persistentObject.steerType = index;
-            if (CustomUnitySingleton<GameController>.hasInstance)
-                CustomUnitySingleton<GameController>.Instance.mUpdate();
+            if (GameController.hasInstance)
+                GameController.Instance.mUpdate();
         }
     }
 
@@ -102,8 +102,8 @@ public class Settings : MonoBehaviour {
         if (positionToggles[index].isOn)
         {
             DataManager.Instance.persistentObject.steerPosition = index;
-            if (CustomUnitySingleton<GameController>.hasInstance)
-                CustomUnitySingleton<GameController>.Instance.mUpdate();
+            if (GameController.hasInstance)
+                GameController.Instance.mUpdate();
         }
     }
 

@@ -303,14 +303,12 @@ public class GameHud : CustomUnitySingleton<GameHud>
          {
              PersistentLocalSingleton<GlobalAdManager>.Instance.showInterstitial("game_restart");
          });
-        return;
     }
 
     public void clickContinueFromWin()
     {
         DataManager.Instance.setNextLevel();
         UserInterface.Instance.changeScreen(ScreenName.Garage, null, () => { });
-        return;
     }
 
     /// <summary>
@@ -334,7 +332,6 @@ public class GameHud : CustomUnitySingleton<GameHud>
     {
         currentState = ParkingState.Init;
         UserInterface.Instance.changeScreen(ScreenName.Titlescreen, UserInterface.Instance.levelSelect, () => { });
-        return;
     }
 
     public void menuClick()
@@ -351,7 +348,6 @@ public class GameHud : CustomUnitySingleton<GameHud>
     {
         currentState = ParkingState.Init;
         UserInterface.Instance.changeScreen(ScreenName.Garage, null, () => { });
-        return;
     }
 
     public void resetProgress()

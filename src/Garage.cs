@@ -104,7 +104,7 @@ public class Garage : CustomUnitySingleton<Garage>
             DataManager.Instance.currentCar = value;
             // The upgrade level maps the index to the 0–1 range, so index 3 of 7 cars gives 0.5.
             // With only one car the divisor is 0.
-            DataManager.Instance.upgradeLevel = (float)DataManager.Instance.currentCar / (float)(maxCars - 1);
+            DataManager.Instance.upgradeLevel = DataManager.Instance.currentCar / (float)(maxCars - 1);
         }
     }
 
@@ -213,7 +213,7 @@ public class Garage : CustomUnitySingleton<Garage>
         {
             DataManager.Instance.persistentObject.diamonds -= carPrice;
 
-            AnalyticsManager.Instance.SendEventHit("BuyNewSkin", new System.Collections.Generic.Dictionary<string, object>()
+            AnalyticsManager.Instance.SendEventHit("BuyNewSkin", new Dictionary<string, object>()
             {
                 {"Index", "_" + carIndex.ToString() },
                 {"Value", carPrice }
